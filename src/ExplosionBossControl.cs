@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// Boss explosion effect; it returns itself to the pool after NameSave.EffectTimer seconds.
+/// </summary>
+public class ExplosionBossControl : MonoBehaviour
+{
+    public ExplosionBossControl()
+    {
+    }
+
+    void OnEnable()
+    {
+        AudioSource auGame = GetComponent<AudioSource>();
+        if (auGame != null && SoundManager.getInstance() != null)
+        {
+            // An isSound value of 1 mutes the effect; any other value plays it at full volume.
+            if (SoundManager.getInstance().isSound() == 1)
+            {
+                auGame.volume = 0;
+            }
+            else
+            {
+                auGame.volume = 1;
+            }
+        }
+        Invoke("RealeaseMe", NameSave.EffectTimer);
+    }
+
+    void RealeaseMe()
+    {
+        ObjectPool.Instance.PoolObject(this.gameObject);
+    }
+}

@@ -1,0 +1,13 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// This is the purchase handed to a custom processor, which reports its outcome through
+    /// RecordResolution.
+    /// </summary>
+    public interface ICustomInAppPurchase
+    {
+        string ProductId { get; }
+
+        void RecordResolution(PurchaseResolutionType resolution);
+    }
+}
