@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Gives a script a static Instance: the scene's active T, found on first use and again once that
+/// one is destroyed.
+/// </summary>
+public class SingletonBehaviour<T> : MonoBehaviour where T : MonoBehaviour {
+
+	private static T _instance;
+
+	public static T Instance{
+		get{
+			if(_instance == null){
+				_instance = FindObjectOfType(typeof(T)) as T;
+			}
+			return _instance;
+		}
+	}
+}
