@@ -122,12 +122,11 @@ public class LevelManager : MonoBehaviour {
 		}
 
 		List<Vector2>TmpListEnemy = getIndexEnemy(4);
-		// Enemy count is set from the map only when the map has enemies; otherwise the old value
-		// stays.
+		// Enemy count is set from the map for every level, when the map has enemies; otherwise the
+		// old value stays.
+		if(TmpListEnemy.Count > 0)
+			UserInfo.numEnemy = TmpListEnemy.Count;
 		if(UserInfo._Level < 10){
-			if(TmpListEnemy.Count > 0)
-				UserInfo.numEnemy = TmpListEnemy.Count;
-			
 			for(int i=0;i<TmpListEnemy.Count;i++){				
 				int TmpEnemy = UnityEngine.Random.Range(0,3);
 				bool isBomb = UnityEngine.Random.Range(0,2) == 1;
