@@ -24,10 +24,14 @@ public static class Host
     private static bool Moves(string tag) { return Arm(tag) || tag == "enemy" || tag == "bomb" || tag == "Player"; }
     private static bool Pair(string a, string b, string x, string y) { return a == x && b == y || a == y && b == x; }
 
-    /// <summary>Blasts meet everything but cells and other blasts; enemies meet cells; bombs meet the player.</summary>
+    /// <summary>Blasts meet stones, tiles, enemies and bombs; enemies meet cells; bombs meet the player.</summary>
     private static bool Reacts(string a, string b)
     {
-        if (Arm(a) || Arm(b)) return !(Arm(a) && Arm(b)) && a != "bomb_position" && b != "bomb_position";
+        if (Arm(a) || Arm(b))
+        {
+            string other = Arm(a) ? b : a;
+            return !Arm(other) && other != "bomb_position" && other != "Player";
+        }
         return Pair(a, b, "enemy", "bomb_position") || Pair(a, b, "bomb", "Player");
     }
 

@@ -64,7 +64,12 @@ public static class Scenes
         ObjectPool pool = new GameObject("Pool").AddComponent<ObjectPool>();
         List<GameObject> prefabs = new List<GameObject>();
         List<int> amounts = new List<int>();
-        void Pooled(GameObject prefab, int amount) { prefabs.Add(prefab); amounts.Add(amount); }
+        void Pooled(GameObject prefab, int amount)
+        {
+            prefab.SetActive(false);
+            prefabs.Add(prefab);
+            amounts.Add(amount);
+        }
         Pooled(Bomb<BombController>("Bomb"), 10);
         Pooled(Bomb<BombEnemyController>("BombEnemy"), 20);
         Pooled(Bomb<BombBossController>("SuperBombBoss"), 10);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Keeps ready copies of prefabs by name. Each prefab gets its buffer of copies in Awake, so they
-/// are there before any Start asks for one.
+/// are there before any Start asks for one; copies of an inactive prefab wake when handed out.
 /// </summary>
 public class ObjectPool : SingletonBehaviour<ObjectPool> {
 
@@ -43,7 +43,12 @@ public class ObjectPool : SingletonBehaviour<ObjectPool> {
 			pooled.SetActive(true);
 			return pooled;
 		}
-		return onlyPooled ? null : NewObject(i);
+		if(onlyPooled){
+			return null;
+		}
+		GameObject obj = NewObject(i);
+		obj.SetActive(true);
+		return obj;
 	}
 
 	/// <summary>

@@ -15,13 +15,14 @@ static class Play
 {
     public const float Frame = 0.05f;
 
-    public static void Home(int level = 3)
+    public static void Home(int level = 3, FB.Account account = null)
     {
         Engine.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
         Random.InitState(level);
         FB.LogOut();
-        FB.account = null;
+        FB.account = account;
+        UtilsGame.SUMMER = UtilsGame.XUAN_HE;
         UserInfo._Level = level;
         UserInfo.userLifes = 5;
         UserInfo.userBomb = 10;
