@@ -9,11 +9,9 @@ public class MusicManager : SingletonBehaviour<MusicManager> {
 	private AudioSource _audio;
 
 	void Awake(){
-		if(Instance != this){
-			Destroy(this.gameObject);
+		if(!KeepFirst()){
 			return;
 		}
-		DontDestroyOnLoad(this.gameObject);
 		_audio = GetComponent<AudioSource>();
 		setMusic(isMusic());
 	}

@@ -16,4 +16,17 @@ public class SingletonBehaviour<T> : MonoBehaviour where T : MonoBehaviour {
 			return _instance;
 		}
 	}
+
+	/// <summary>
+	/// Keeps the first instance from one scene to the next and destroys any later copy; false for
+	/// a copy.
+	/// </summary>
+	protected bool KeepFirst(){
+		if(Instance != this){
+			Destroy(this.gameObject);
+			return false;
+		}
+		DontDestroyOnLoad(this.gameObject);
+		return true;
+	}
 }

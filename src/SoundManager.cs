@@ -14,11 +14,9 @@ public class SoundManager : SingletonBehaviour<SoundManager> {
 	}
 
 	void Awake(){
-		if(Instance != this){
-			Destroy(this.gameObject);
+		if(!KeepFirst()){
 			return;
 		}
-		DontDestroyOnLoad(this.gameObject);
 		_audio = GetComponent<AudioSource>();
 	}
 

@@ -31,7 +31,6 @@ namespace UnityEngine
         public float x, y, z;
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -177,12 +176,6 @@ namespace UnityEngine
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
         }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            if (File.Exists(FilePath)) File.Delete(FilePath);
-        }
     }
 
     public class TextAsset : Object
@@ -217,7 +210,6 @@ namespace UnityEngine
     {
         public float volume = 1;
         public AudioClip clip;
-        public bool loop;
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; }
