@@ -4,12 +4,9 @@ using Xunit;
 
 public class BombTests
 {
-    static PlayerController GameWithReach(int reach, int level = 3)
+    static PlayerController GameWithReach(int reach)
     {
-        Play.Home(level);
-        PlayerPrefs.SetInt("update_Bomb", reach);
-        Application.LoadLevelAsync(1);
-        Host.Frame(Play.Frame);
+        Play.Game(3, () => PlayerPrefs.SetInt("update_Bomb", reach));
         return Play.One<PlayerController>();
     }
 

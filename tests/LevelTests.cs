@@ -37,11 +37,11 @@ public class LevelTests
     [Fact]
     public void BoughtItemsGoOnFreeInnerCells()
     {
-        Play.Home(3);
-        PlayerPrefs.SetInt("pShield", 1);
-        PlayerPrefs.SetInt("pLife", 1);
-        Application.LoadLevelAsync(1);
-        Host.Frame(Play.Frame);
+        Play.Game(3, () =>
+        {
+            PlayerPrefs.SetInt("pShield", 1);
+            PlayerPrefs.SetInt("pLife", 1);
+        });
         string[] lines = System.IO.File.ReadAllText(System.AppContext.BaseDirectory + "Resources/Map/level3_output.txt").Split('*');
         int mapItems = string.Join(",", lines).Split(',').Count(v => v.Trim() == "3");
         Assert.Equal(mapItems + 2, Play.Cells(3));

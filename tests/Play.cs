@@ -34,10 +34,12 @@ static class Play
         Host.Frame(Frame);
     }
 
-    /// <summary>Home, then "game" as the Play button loads it, and its first frame.</summary>
-    public static GameManager Game(int level = 3)
+    /// <summary>Home, then "game" as the Play button loads it, and its first frame; stored runs
+    /// in between, to store a profile.</summary>
+    public static GameManager Game(int level = 3, System.Action stored = null)
     {
         Home(level);
+        stored?.Invoke();
         Application.LoadLevelAsync(1);
         Host.Frame(Frame);
         return One<GameManager>();
