@@ -20,6 +20,12 @@ public static class Host
         AnimationEvents();
     }
 
+    /// <summary>The components of type T on the live active objects, in creation order.</summary>
+    public static List<T> Active<T>()
+    {
+        return Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null).ToList();
+    }
+
     private static bool Arm(string tag) { return tag == "bomb_collider" || tag == "bomb_enemy"; }
     private static bool Moves(string tag) { return Arm(tag) || tag == "enemy" || tag == "bomb" || tag == "Player"; }
     private static bool Pair(string a, string b, string x, string y) { return a == x && b == y || a == y && b == x; }
@@ -46,7 +52,7 @@ public static class Host
 
     private static void Contacts()
     {
-        List<Collider2D> colliders = Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Collider2D>()).Where(c => c != null).ToList();
+        List<Collider2D> colliders = Active<Collider2D>();
         Dictionary<Collider2D, int> order = colliders.Select((c, i) => (c, i)).ToDictionary(p => p.c, p => p.i);
         HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
         foreach (Collider2D a in colliders.Where(c => Moves(c.tag)))
@@ -70,7 +76,7 @@ public static class Host
     /// "status" 1 in closeEndAnimation.</summary>
     private static void AnimationEvents()
     {
-        foreach (Animator animator in Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Animator>()).Where(a => a != null).ToList())
+        foreach (Animator animator in Active<Animator>())
         {
             Play(animator, "Dead", animator.GetBool("Dead"), "DisableObject");
             Play(animator, "Thinking", animator.GetBool("Thinking"), "ThinkDead");

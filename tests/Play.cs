@@ -50,10 +50,7 @@ static class Play
         for (int i = 0; i < System.Math.Round(seconds / Frame); i++) Host.Frame(Frame);
     }
 
-    public static List<T> All<T>()
-    {
-        return Engine.Live().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null).ToList();
-    }
+    public static List<T> All<T>() { return Host.Active<T>(); }
 
     public static T One<T>() { return All<T>().First(); }
 
