@@ -318,8 +318,8 @@ public class FaceManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Any non-empty raw result without an error counts as a share and adds 500 coins, then updates
-    /// every label tagged "Coint".
+    /// Any non-empty raw result without an error counts as a share and adds 500 coins to the stored
+    /// gold, then updates every label tagged "Coint".
     /// </summary>
     protected void CallbackShare(IResult result)
     {
@@ -332,7 +332,7 @@ public class FaceManager : MonoBehaviour
         {
             log = "Success Response:\n" + result.RawResult;
 
-            UserInfo.pGold += 500;
+            UserInfo.SaveGold(UserInfo.pGold + 500);
 
             GameObject[] list_gold = GameObject.FindGameObjectsWithTag("Coint");
             if (list_gold != null)

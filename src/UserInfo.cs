@@ -21,6 +21,13 @@ public static class UserInfo {
 
 	private static readonly string[] itemKeys = new string[]{"pShield","pBomb","tDefuse","pTimer","pLife"};
 
+	/// <summary>
+	/// The stored profile is loaded the first time UserInfo is used, so "home" starts from it.
+	/// </summary>
+	static UserInfo(){
+		initUserInfo();
+	}
+
 	public static bool isLogin{
 		get { return FB.IsLoggedIn; }
 	}

@@ -64,18 +64,20 @@ public class FacebookTests
     }
 
     [Fact]
-    public void ShareAddsFiveHundredGoldToEveryCoinLabelOnlyWhenItIsPosted()
+    public void ShareAddsFiveHundredStoredGoldToEveryCoinLabelOnlyWhenItIsPosted()
     {
-        Play.Home(3);
+        Play.Home(3, null, () => PlayerPrefs.SetFloat("gold", 40));
         Text second = new GameObject("Coint2") { tag = "Coint" }.AddComponent<Text>();
         myDialog dialog = new GameObject("Dialog").AddComponent<myDialog>();
-        UserInfo.pGold = 40;
         dialog.showFacebook();
         Assert.Equal(40, UserInfo.pGold);
         FB.account = Account("9");
         dialog.showFacebook();
-        Assert.Equal(540, UserInfo.pGold);
         Assert.Equal(new[] { "540", "540" }, new[] { Coins(), second.text });
+        Application.LoadLevelAsync(1);
+        Host.Frame(Play.Frame);
+        Assert.Equal("540", Play.One<GameManager>()._txt_Golf.text);
+        Assert.Equal(540, PlayerPrefs.GetFloat("gold"));
     }
 
     [Fact]

@@ -15,10 +15,14 @@ static class Play
 {
     public const float Frame = 0.05f;
 
-    public static void Home(int level = 3, FB.Account account = null)
+    /// <summary>Loads "home" from fresh PlayerPrefs; stored runs first, to store a profile, which
+    /// is loaded then as UserInfo's first use loads it.</summary>
+    public static void Home(int level = 3, FB.Account account = null, System.Action stored = null)
     {
         Engine.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+        stored?.Invoke();
+        UserInfo.initUserInfo();
         Random.InitState(level);
         FB.LogOut();
         FB.account = account;
@@ -34,12 +38,10 @@ static class Play
         Host.Frame(Frame);
     }
 
-    /// <summary>Home, then "game" as the Play button loads it, and its first frame; stored runs
-    /// in between, to store a profile.</summary>
+    /// <summary>Home, then "game" as the Play button loads it, and its first frame.</summary>
     public static GameManager Game(int level = 3, System.Action stored = null)
     {
-        Home(level);
-        stored?.Invoke();
+        Home(level, null, stored);
         Application.LoadLevelAsync(1);
         Host.Frame(Frame);
         return One<GameManager>();
