@@ -22,7 +22,7 @@ public class ObjectPool : SingletonBehaviour<ObjectPool> {
 			pooledObjects[i] = new List<GameObject>();
 			int amount = i < amountToBuffer.Length ? amountToBuffer[i] : defaultBufferAmount;
 			for(int n = 0; n < amount; n++){
-				PoolObject(NewObject(i));
+				pooledObjects[i].Add(NewPooled(i));
 			}
 		}
 	}
@@ -52,21 +52,35 @@ public class ObjectPool : SingletonBehaviour<ObjectPool> {
 	}
 
 	/// <summary>
-	/// Deactivates the object and keeps it for reuse under its prefab's name; an object pooled twice
-	/// is kept once.
+	/// Takes the object back: it is let go and a fresh copy of its prefab waits in its place, so every
+	/// copy handed out starts anew. Pooled copies placed under it, as a blast's effects, go back with
+	/// it. An object already inactive, as one taken back before, is ignored.
 	/// </summary>
 	public void PoolObject(GameObject obj){
-		obj.SetActive(false);
-		obj.transform.parent = containerObject.transform;
+		if(!obj.activeSelf){
+			return;
+		}
+		for(int c = obj.transform.childCount - 1; c >= 0; c--){
+			PoolObject(obj.transform.GetChild(c).gameObject);
+		}
 		int i = IndexOf(obj.name);
-		if(i >= 0 && !pooledObjects[i].Contains(obj)){
-			pooledObjects[i].Add(obj);
+		obj.SetActive(false);
+		Destroy(obj);
+		if(i >= 0){
+			pooledObjects[i].Add(NewPooled(i));
 		}
 	}
 
 	GameObject NewObject(int index){
 		GameObject obj = Instantiate(objectPrefabs[index]);
 		obj.name = objectPrefabs[index].name;
+		return obj;
+	}
+
+	GameObject NewPooled(int index){
+		GameObject obj = NewObject(index);
+		obj.SetActive(false);
+		obj.transform.parent = containerObject.transform;
 		return obj;
 	}
 

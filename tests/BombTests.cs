@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -97,11 +98,10 @@ public class BombTests
         Assert.Empty(PlayerController.LstBombPlayer);
     }
 
-    [Fact]
-    public void EnemyBombExplodesIntoArmsOfTheLevelsReachAndIsPooledOnce()
+    /// <summary>An enemy plants a bomb, moved to open ground; it explodes into arms of level 12's
+    /// reach and leaves the enemy-bomb list.</summary>
+    static void EnemyBombExplodesOnOpenGround()
     {
-        Play.Game(12);
-        Play.Run(1);
         Play.One<EnemyAStar>().PlantBombEnemy();
         BombEnemyController bomb = Assert.Single(Play.All<BombEnemyController>());
         Assert.Same(bomb.gameObject, Assert.Single(PlayerController.LsBombEnemy));
@@ -111,8 +111,29 @@ public class BombTests
         Assert.False(bomb.gameObject.activeSelf);
         Assert.Empty(PlayerController.LsBombEnemy);
         Assert.Equal(new[] { "-1,0", "-2,0", "0,-1", "0,-2", "0,0", "0,1", "0,2", "1,0", "2,0" }, Effects("BombEffect_enemy", Play.Named("BombEnemyCollider").Single()));
-        var pooled = Enumerable.Range(0, 21).Select(i => ObjectPool.Instance.GetObjectForType("BombEnemy", true)).ToList();
-        Assert.Equal(20, pooled.Count(b => b != null));
+    }
+
+    [Fact]
+    public void EnemyBombExplodesIntoArmsOfTheLevelsReachAlsoAfterItsBufferWentRound()
+    {
+        Play.Game(12);
+        Play.Run(1);
+        EnemyBombExplodesOnOpenGround();
+        Play.Run(NameSave.EffectTimer);
+        // The exploded bomb went back once.
+        ObjectPool pool = ObjectPool.Instance;
+        List<GameObject> bombs = Enumerable.Range(0, 21).Select(i => pool.GetObjectForType("BombEnemy", true)).ToList();
+        Assert.Equal(20, bombs.Count(b => b != null));
+        bombs.Where(b => b != null).ToList().ForEach(pool.PoolObject);
+        // Every bomb and blast out of the pool for a frame and back, ten at a time: the next ones
+        // handed out start anew.
+        for (int round = 0; round < 2; round++)
+        {
+            List<GameObject> copies = new[] { "BombEnemy", "BombEnemyCollider" }.SelectMany(name => Enumerable.Range(0, 10).Select(i => pool.GetObjectForType(name, true))).ToList();
+            Play.Run(Play.Frame);
+            copies.ForEach(pool.PoolObject);
+        }
+        EnemyBombExplodesOnOpenGround();
     }
 
     [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 public class PoolAndPathTests
 {
     [Fact]
-    public void PoolHandsOutItsCopiesThenNewOnesOrNullAndKeepsAnObjectOnce()
+    public void PoolHandsOutItsCopiesThenNewOnesOrNullAndReplacesATakenBackObjectOnce()
     {
         Play.Game(3);
         ObjectPool pool = ObjectPool.Instance;
@@ -20,8 +20,10 @@ public class PoolAndPathTests
         Assert.DoesNotContain(extra, bombs);
         pool.PoolObject(bombs[0]);
         pool.PoolObject(bombs[0]);
-        Assert.False(bombs[0].activeSelf);
-        Assert.Same(bombs[0], pool.GetObjectForType("Bomb", true));
+        Assert.True(bombs[0] == null);
+        GameObject fresh = pool.GetObjectForType("Bomb", true);
+        Assert.True(fresh.activeSelf);
+        Assert.DoesNotContain(fresh, bombs);
         Assert.Null(pool.GetObjectForType("Bomb", true));
         Assert.Null(pool.GetObjectForType("NoSuchPrefab", false));
     }
