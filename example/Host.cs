@@ -1,6 +1,7 @@
-// The host's part each frame, played here because there is no Unity runtime: after the engine's
-// frame it delivers the contacts that a physics engine would (boxes of one cell, stretched by the
-// scale) and the animation events that the clips would send.
+// The host's part each frame, played here because there is no Unity runtime: within the engine's
+// frame, after its Start calls and before its Update, it delivers the contacts that a physics engine
+// would (boxes of one cell, stretched by the scale); after the frame, the animation events that the
+// clips would send.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -15,8 +16,7 @@ public static class Host
 
     public static void Frame(float seconds)
     {
-        Engine.Step(seconds);
-        Contacts();
+        Engine.Step(seconds, Contacts);
         AnimationEvents();
     }
 

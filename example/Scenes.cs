@@ -71,11 +71,11 @@ public static class Scenes
             amounts.Add(amount);
         }
         Pooled(Bomb<BombController>("Bomb"), 10);
-        Pooled(Bomb<BombEnemyController>("BombEnemy"), 20);
-        Pooled(Bomb<BombBossController>("SuperBombBoss"), 10);
+        Pooled(Raised(Bomb<BombEnemyController>("BombEnemy")), 20);
+        Pooled(Raised(Bomb<BombBossController>("SuperBombBoss")), 10);
         Pooled(Blast<ExplosionControl, DirectBox>("BombCollider", "bomb_collider", (box, i) => box.type = (DirectBox.BoxType)i), 10);
-        Pooled(Blast<ExplosionEnemyControl, DirectBoxEnemy>("BombEnemyCollider", "bomb_enemy", (box, i) => box.type = (DirectBoxEnemy.BoxTypeEnemy)i), 20);
-        Pooled(Blast<ExplosionBossControl, DirectBoxBoss>("BombBossCollider", "bomb_enemy", (box, i) => box.type = (DirectBoxBoss.BoxTypeEnemy)i), 10);
+        Pooled(Raised(Blast<ExplosionEnemyControl, DirectBoxEnemy>("BombEnemyCollider", "bomb_enemy", (box, i) => box.type = (DirectBoxEnemy.BoxTypeEnemy)i)), 20);
+        Pooled(Raised(Blast<ExplosionBossControl, DirectBoxBoss>("BombBossCollider", "bomb_enemy", (box, i) => box.type = (DirectBoxBoss.BoxTypeEnemy)i)), 10);
         foreach (string effect in new[] { "BombEffect_Fire", "BombEffect_lighning", "BombEffect_water", "ExploObj" }) Pooled(Effect<ExplosionControl>(effect), 30);
         Pooled(Effect<ExplosionEnemyControl>("BombEffect_enemy"), 60);
         foreach (string item in new[] { "item_bomb", "item_coin", "item_gift", "item_kit", "item_life", "item_protect", "item_time", "item_ice" })
@@ -172,6 +172,15 @@ public static class Scenes
             setType(arm.AddComponent<TArm>(), i);
         }
         return blast;
+    }
+
+    /// <summary>Enemies and bosses plant at a path cell's transform, half a cell below the cell's
+    /// box: the boxes of their bombs and blasts are raised as the cell's is.</summary>
+    private static GameObject Raised(GameObject prefab)
+    {
+        prefab.GetComponent<Collider2D>().offset = new Vector2(0, Cell / 2);
+        for (int i = 0; i < prefab.transform.childCount; i++) prefab.transform.GetChild(i).GetComponent<Collider2D>().offset = new Vector2(0, Cell / 2);
+        return prefab;
     }
 
     private static GameObject Effect<T>(string name) where T : MonoBehaviour, new()

@@ -20,13 +20,31 @@ public class BombTests
 
     static int Cells(float distance) { return (int)System.Math.Round(distance / Scenes.Cell); }
 
+    /// <summary>A still object with a box of one cell, tagged as an enemy or a tile.</summary>
+    static void Stand(string tag, float x, float y)
+    {
+        GameObject thing = new GameObject(tag) { tag = tag };
+        thing.transform.position = new Vector2(x, y);
+        thing.AddComponent<Collider2D>();
+    }
+
+    /// <summary>Moves a bomb planted at a path cell's place to open ground, where an enemy stands
+    /// on its cell and a tile on the next cell left of the row below.</summary>
+    static void MoveToOpenGroundUnderAnEnemy(Component bomb)
+    {
+        bomb.transform.position = new Vector2(50, 50);
+        Stand("enemy", 50, 50 + Scenes.Cell / 2);
+        Stand("tile", 50 - Scenes.Cell, 50 - Scenes.Cell / 2);
+    }
+
     /// <summary>A bomb's fuse starts the frame after it is planted.</summary>
     static void Explode() { Play.Run(NameSave.TimeToExplosion + 3 * Play.Frame); }
 
     [Fact]
-    public void PlayersBombExplodesOnItsFuseIntoArmsOfItsReachAndGoesBackToThePool()
+    public void PlayersBombUnderAnEnemyExplodesOnItsFuseIntoArmsOfItsReachAndGoesBackToThePool()
     {
         PlayerController player = GameWithReach(2);
+        Stand("enemy", player.transform.position.x, player.transform.position.y);
         player.PlantBomb();
         BombController bomb = Assert.Single(Play.All<BombController>());
         Assert.Equal(player.transform.position, bomb.transform.position);
@@ -98,14 +116,14 @@ public class BombTests
         Assert.Empty(PlayerController.LstBombPlayer);
     }
 
-    /// <summary>An enemy plants a bomb, moved to open ground; it explodes into arms of level 12's
-    /// reach and leaves the enemy-bomb list.</summary>
+    /// <summary>An enemy plants a bomb, moved to open ground under an enemy; it explodes into arms
+    /// of level 12's reach and leaves the enemy-bomb list.</summary>
     static void EnemyBombExplodesOnOpenGround()
     {
         Play.One<EnemyAStar>().PlantBombEnemy();
         BombEnemyController bomb = Assert.Single(Play.All<BombEnemyController>());
         Assert.Same(bomb.gameObject, Assert.Single(PlayerController.LsBombEnemy));
-        bomb.transform.position = new Vector2(50, 50);
+        MoveToOpenGroundUnderAnEnemy(bomb);
         Explode();
         Play.Run(0.1f);
         Assert.False(bomb.gameObject.activeSelf);
@@ -149,17 +167,18 @@ public class BombTests
     }
 
     [Fact]
-    public void BossBombBlastDrawsItsEffectsOnceItStopsGrowing()
+    public void BossBombBlastArmDrawsItsEffectsOnceItStopsGrowing()
     {
         Play.Game(10);
         Play.Run(Play.Frame);
         Play.One<BossAStar>().PlantBombEnemy();
         BombBossController bomb = Assert.Single(Play.All<BombBossController>());
-        bomb.transform.position = new Vector2(50, 50);
+        MoveToOpenGroundUnderAnEnemy(bomb);
         Explode();
         Assert.False(bomb.gameObject.activeSelf);
         GameObject blast = Assert.Single(Play.Named("BombBossCollider"));
-        Assert.Empty(Play.Named("BombEffect_enemy"));
+        // The centre stops on the enemy standing there and draws; the arms are still growing.
+        Assert.Equal(new[] { "0,0" }, Effects("BombEffect_enemy", blast));
         Play.Run(0.2f);
         Assert.Equal(new[] { "-1,0", "-2,0", "0,-1", "0,-2", "0,0", "0,1", "0,2", "1,0", "2,0" }, Effects("BombEffect_enemy", blast));
     }

@@ -58,8 +58,9 @@ namespace UnityEngine
 
         internal static AsyncOperation LoadLater(int index) { return LoadLater(sceneNames[index]); }
 
-        /// <summary>Runs one frame of the given length in seconds.</summary>
-        public static void Step(float seconds)
+        /// <summary>Runs one frame of the given length in seconds. The host's contacts step, if given,
+        /// runs after the frame's Start calls and before its Update, where Unity sends triggers.</summary>
+        public static void Step(float seconds, Action contacts = null)
         {
             if (pendingScene != null)
             {
@@ -78,6 +79,7 @@ namespace UnityEngine
                 b.started = true;
                 if (Send(b, "Start") is IEnumerator routine) StartCoroutine(b, routine);
             }
+            contacts?.Invoke();
             foreach (MonoBehaviour b in behaviours) if (b.started && Running(b)) Send(b, "Update");
             foreach (Routine r in routines.ToList())
             {
