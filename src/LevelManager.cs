@@ -183,9 +183,8 @@ public class LevelManager : MonoBehaviour {
 				MapValue[(int)(vItem.x),(int)vItem.y] = 3;
 				
 				GameObject item  = SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_itemName[5],true);
-				// Adds half a tile (0.36) to put the item in the centre of the cell, with y going
-				// down from 7.2.
-				item.transform.position = new Vector2(vItem.x*tileSize+(0.36f),-(vItem.y)*tileSize+7.2f-(0.36f));	
+				// The pickup goes on the marked cell, placed as CreateLevelMap places that cell.
+				item.transform.position = new Vector2(_GridBox.transform.position.x + (tileSize * vItem.x),7.2f - (_GridBox.transform.position.y + (tileSize * (9 - (int)vItem.y))));	
 			}
 
 		}
@@ -198,7 +197,7 @@ public class LevelManager : MonoBehaviour {
 				MapValue[(int)(vItem.x),(int)vItem.y] = 3;
 
 				GameObject item  = SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_itemName[0],true);
-				item.transform.position = new Vector2(vItem.x*tileSize+(0.36f),-(vItem.y)*tileSize+7.2f-(0.36f));	
+				item.transform.position = new Vector2(_GridBox.transform.position.x + (tileSize * vItem.x),7.2f - (_GridBox.transform.position.y + (tileSize * (9 - (int)vItem.y))));	
 			}
 
 		}
@@ -211,7 +210,7 @@ public class LevelManager : MonoBehaviour {
 				MapValue[(int)(vItem.x),(int)vItem.y] = 3;
 
 				GameObject item  = SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_itemName[3],true);
-				item.transform.position = new Vector2(vItem.x*tileSize+(0.36f),-(vItem.y)*tileSize+7.2f-(0.36f));	
+				item.transform.position = new Vector2(_GridBox.transform.position.x + (tileSize * vItem.x),7.2f - (_GridBox.transform.position.y + (tileSize * (9 - (int)vItem.y))));	
 			}
 
 		}
@@ -224,7 +223,7 @@ public class LevelManager : MonoBehaviour {
 				MapValue[(int)(vItem.x),(int)vItem.y] = 3;
 
 				GameObject item  = SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_itemName[6],true);
-				item.transform.position = new Vector2(vItem.x*tileSize+(0.36f),-(vItem.y)*tileSize+7.2f-(0.36f));				
+				item.transform.position = new Vector2(_GridBox.transform.position.x + (tileSize * vItem.x),7.2f - (_GridBox.transform.position.y + (tileSize * (9 - (int)vItem.y))));				
 			}
 
 		}
@@ -237,7 +236,7 @@ public class LevelManager : MonoBehaviour {
 				MapValue[(int)(vItem.x),(int)vItem.y] = 3;
 
 				GameObject item  = SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_itemName[4],true);
-				item.transform.position = new Vector2(vItem.x*tileSize+(0.36f),-(vItem.y)*tileSize+7.2f-(0.36f));				
+				item.transform.position = new Vector2(_GridBox.transform.position.x + (tileSize * vItem.x),7.2f - (_GridBox.transform.position.y + (tileSize * (9 - (int)vItem.y))));				
 			}
 
 		}

@@ -37,16 +37,22 @@ public class LevelTests
     [Fact]
     public void BoughtItemsGoOnFreeInnerCells()
     {
-        Play.Game(3, () =>
+        Play.Game(1, () =>
         {
             PlayerPrefs.SetInt("pShield", 1);
             PlayerPrefs.SetInt("pLife", 1);
         });
-        string[] lines = System.IO.File.ReadAllText(System.AppContext.BaseDirectory + "Resources/Map/level3_output.txt").Split('*');
+        string[] lines = System.IO.File.ReadAllText(System.AppContext.BaseDirectory + "Resources/Map/level1_output.txt").Split('*');
         int mapItems = string.Join(",", lines).Split(',').Count(v => v.Trim() == "3");
         Assert.Equal(mapItems + 2, Play.Cells(3));
-        Assert.Single(Play.Named("item_protect"), i => i.transform.parent == null);
-        Assert.Single(Play.Named("item_life"), i => i.transform.parent == null);
+        foreach (string name in new[] { "item_protect", "item_life" })
+        {
+            GameObject item = Assert.Single(Play.Named(name), i => i.transform.parent == null);
+            Assert.Contains(Play.Named("BgTile(Clone)"), t => t.transform.position.Equals(item.transform.position));
+            Vector2 cell = Play.Cell(item.transform);
+            Assert.Equal("0", lines[(int)cell.y].Split(',')[(int)cell.x].Trim());
+            Assert.Equal(3, LevelManager.MapValue[(int)cell.x, (int)cell.y]);
+        }
     }
 
     [Fact]
