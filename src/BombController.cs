@@ -36,8 +36,7 @@ public class BombController : MonoBehaviour
         GameObject findBomb = FindObject();
         if (findBomb != null)
         {
-            // Matches on IndexAdd among enemy bombs, then removes that match from the player's
-            // bomb list.
+            // Matches on IndexAdd among the player's bombs, then removes that match from the list.
             PlayerController.LstBombPlayer.Remove(findBomb);
             IndexAdd = 0;
         }
@@ -64,20 +63,20 @@ public class BombController : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the first active enemy bomb whose IndexAdd equals this one, or null.
+    /// Returns the first active player bomb whose IndexAdd equals this one, or null.
     /// </summary>
     private GameObject FindObject()
     {
-        if (PlayerController.LsBombEnemy.Count > 0)
+        if (PlayerController.LstBombPlayer.Count > 0)
         {
-            for (int i = 0; i < PlayerController.LsBombEnemy.Count; i++)
+            for (int i = 0; i < PlayerController.LstBombPlayer.Count; i++)
             {
-                if (PlayerController.LsBombEnemy[i] != null && PlayerController.LsBombEnemy[i].activeInHierarchy)
+                if (PlayerController.LstBombPlayer[i] != null && PlayerController.LstBombPlayer[i].activeInHierarchy)
                 {
-                    BombEnemyController ctrl = PlayerController.LsBombEnemy[i].GetComponent<BombEnemyController>();
+                    BombController ctrl = PlayerController.LstBombPlayer[i].GetComponent<BombController>();
                     if (ctrl != null && ctrl.IndexAdd == this.IndexAdd)
                     {
-                        return PlayerController.LsBombEnemy[i];
+                        return PlayerController.LstBombPlayer[i];
                     }
                 }
             }

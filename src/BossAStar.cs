@@ -285,8 +285,8 @@ public class BossAStar : MonoBehaviour {
 			BombEnemyController bombEnemyControl = objAdd.GetComponent<BombEnemyController>();
 			if(bombEnemyControl != null){
 				PlayerController.LsBombEnemy.Add(objAdd);
-				// IndexAdd is the bomb's slot in the shared static list when it is added.
-				bombEnemyControl.IndexAdd = PlayerController.LsBombEnemy.Count - 1; 
+				// IndexAdd is the bomb's own id, so no two bombs in the shared static list share it.
+				bombEnemyControl.IndexAdd = objAdd.GetInstanceID(); 
 			}
 			objAdd.transform.position = BombPosition;
 		}
@@ -358,7 +358,7 @@ public class BossAStar : MonoBehaviour {
 	}
 	void FindFollowPoint(){
 			List<Vector2> mapCanFollow = getIndexArray();
-			int index = UnityEngine.Random.Range(0,mapCanFollow.Count - 1);
+			int index = UnityEngine.Random.Range(0,mapCanFollow.Count);
 			Vector2 EndPoupint = mapCanFollow[index ];
 			endGridPosition = new gridPosition((int)EndPoupint.x, (int)EndPoupint.y);
 			updatePath();

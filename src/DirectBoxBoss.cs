@@ -48,14 +48,14 @@ public class DirectBoxBoss : MonoBehaviour
     IEnumerator Start()
     {
         // Grows by one cell every TimeSpeed seconds. Example: with BombLength 3, scales 1, 2, 3
-        // are applied and _length stays at 3.
+        // are applied and _length ends at 4, one past the last cell, as when a contact stops it.
         while (_increase)
         {
             SetScale();
             _length++;
             if (_length > BombLength)
             {
-                _length = BombLength;
+                _length = BombLength + 1;
                 _increase = false;
                 isFinshBox = true;
             }
@@ -77,12 +77,15 @@ public class DirectBoxBoss : MonoBehaviour
         }
     }
     /// <summary>
-    /// Any trigger contact stops growth at the current length.
+    /// The first trigger contact stops growth at the current length; later ones change nothing.
     /// </summary>
     void OnTriggerEnter2D(Collider2D c)
     {
-        _increase = false;
-        isFinshBox = true;
+        if (_increase)
+        {
+            _increase = false;
+            isFinshBox = true;
+        }
     }
 
     void SetScale()
@@ -140,8 +143,8 @@ public class DirectBoxBoss : MonoBehaviour
 
             case BoxTypeEnemy.Left:
                 {
-                    // Cells 1 through _length-1 get effects, so length 3 draws two effects at 0.72
-                    // and 1.44 units.
+                    // Cells 1 through _length-1 get effects, so a full arm of 3 draws three effects
+                    // at 0.72, 1.44 and 2.16 units.
                     for (int i = 1; i <= _length - 1; i++)
                     {
                         GameObject boxEffectBomb = ObjectPool.Instance.GetObjectForType("BombEffect_enemy", true);

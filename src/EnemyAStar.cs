@@ -257,8 +257,8 @@ public class EnemyAStar : MonoBehaviour {
 			BombEnemyController bombEnemyControl = objAdd.GetComponent<BombEnemyController>();
 			if(bombEnemyControl != null){
 				PlayerController.LsBombEnemy.Add(objAdd);
-				// IndexAdd is the bomb's slot in the shared static list at the moment it is added.
-				bombEnemyControl.IndexAdd = PlayerController.LsBombEnemy.Count - 1; 
+				// IndexAdd is the bomb's own id, so no two bombs in the shared static list share it.
+				bombEnemyControl.IndexAdd = objAdd.GetInstanceID(); 
 			}
 			objAdd.transform.position = BombPosition;
 		}
@@ -330,7 +330,7 @@ public class EnemyAStar : MonoBehaviour {
 	void FindFollowPoint(){
 		// Picks a random cell from getIndexArray as the new target and re-plans toward it.
 		List<Vector2> mapCanFollow = getIndexArray();
-			int index = UnityEngine.Random.Range(0,mapCanFollow.Count - 1);
+			int index = UnityEngine.Random.Range(0,mapCanFollow.Count);
 			Vector2 EndPoupint = mapCanFollow[index ];
 			endGridPosition = new gridPosition((int)EndPoupint.x, (int)EndPoupint.y);
 			updatePath();

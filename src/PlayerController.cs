@@ -24,8 +24,8 @@ public class PlayerController : MonoBehaviour {
 			UserInfo.userBomb--;
 			bomb.transform.position = transform.position;
 			LstBombPlayer.Add(bomb);
-			// IndexAdd is the bomb's slot in the list, as the enemies do for theirs.
-			bomb.GetComponent<BombController>().IndexAdd = LstBombPlayer.Count - 1;
+			// IndexAdd is the bomb's own id, as the enemies do for theirs.
+			bomb.GetComponent<BombController>().IndexAdd = bomb.GetInstanceID();
 		}
 	}
 }

@@ -49,7 +49,7 @@ public class BombTests
         BombController bomb = Assert.Single(Play.All<BombController>());
         Assert.Equal(player.transform.position, bomb.transform.position);
         Assert.Equal(9, UserInfo.userBomb);
-        Assert.Equal(0, bomb.IndexAdd);
+        Assert.Equal(bomb.gameObject.GetInstanceID(), bomb.IndexAdd);
         Assert.Same(bomb.gameObject, Assert.Single(PlayerController.LstBombPlayer));
         Play.Run(NameSave.TimeToExplosion);
         Assert.True(bomb.gameObject.activeSelf);
@@ -91,6 +91,24 @@ public class BombTests
         Play.Run(1.3f);
         Assert.False(second.gameObject.activeSelf);
         Assert.Equal(2, Play.Named("BombCollider").Count);
+    }
+
+    [Fact]
+    public void AnExplodingBombLeavesItsListAndLeavesTheOthersThere()
+    {
+        PlayerController player = GameWithReach(1);
+        Play.Run(Play.Frame);
+        EnemyAStar enemy = Play.One<EnemyAStar>();
+        foreach ((System.Action plant, List<GameObject> list) in new[] { ((System.Action)player.PlantBomb, PlayerController.LstBombPlayer), (enemy.PlantBombEnemy, PlayerController.LsBombEnemy) })
+        {
+            plant();
+            plant();
+            GameObject second = list[1];
+            list[0].SendMessage("Explosion");
+            plant();
+            list.Last().SendMessage("Explosion");
+            Assert.Same(second, Assert.Single(list));
+        }
     }
 
     [Fact]
@@ -180,7 +198,7 @@ public class BombTests
         // The centre stops on the enemy standing there and draws; the arms are still growing.
         Assert.Equal(new[] { "0,0" }, Effects("BombEffect_enemy", blast));
         Play.Run(0.2f);
-        Assert.Equal(new[] { "-1,0", "-2,0", "0,-1", "0,-2", "0,0", "0,1", "0,2", "1,0", "2,0" }, Effects("BombEffect_enemy", blast));
+        Assert.Equal(new[] { "-1,0", "-2,0", "-3,0", "0,-1", "0,-2", "0,-3", "0,0", "0,1", "0,2", "0,3", "1,0", "2,0", "3,0" }, Effects("BombEffect_enemy", blast));
     }
 
     [Fact]

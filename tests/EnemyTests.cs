@@ -63,7 +63,7 @@ public class EnemyTests
         Assert.Empty(PlayerController.LsBombEnemy);
         for (int i = 0; i < 90 && PlayerController.LsBombEnemy.Count == 0; i++) Host.Frame(Play.Frame);
         GameObject bomb = Assert.Single(PlayerController.LsBombEnemy);
-        Assert.Equal(0, bomb.GetComponent<BombEnemyController>().IndexAdd);
+        Assert.Equal(bomb.GetInstanceID(), bomb.GetComponent<BombEnemyController>().IndexAdd);
         Vector2 cell = Play.Cell(enemy);
         Assert.Contains(Play.All<Transform>(), t => t.tag == "bomb_position" && t.position.Equals(bomb.transform.position)
             && System.Math.Abs(t.position.x / Scenes.Cell - 1 - cell.x) + System.Math.Abs((t.position.y + Scenes.Cell / 2) / Scenes.Cell - 1 - cell.y) < 1.1);

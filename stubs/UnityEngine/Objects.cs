@@ -10,6 +10,11 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
+        private static int instances;
+        private readonly int instanceID = ++instances;
+
+        /// <summary>A number no other object has.</summary>
+        public int GetInstanceID() { return instanceID; }
 
         public virtual string name { get; set; }
 
