@@ -87,14 +87,17 @@ public class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The failure screen appears after a one-second delay; the state stays PLAYING until then.
+	/// The failure screen appears after a one-second delay; the state is IDLE until then, so the
+	/// end is played once.
 	/// </summary>
 	public void OverGame(){
+		_type = TYPE_GAME.IDLE;
 		playSound(5);
 		StartCoroutine(TimerShowFailure(1f));
 	}
 
 	public void WinGame(){
+		_type = TYPE_GAME.IDLE;
 		playSound(4);
 		StartCoroutine(TimerShowWinner(1f));
 	}

@@ -25,11 +25,15 @@ public class GameFlowTests
         Play.Run(1.5f);
         Assert.Equal(GameManager.TYPE_GAME.PLAYING, GameManager._type);
         Play.One<BossAStar>().DisableObject();
+        Play.Run(Play.Frame);
+        // Lives running out while the win screen is on its way change nothing.
+        UserInfo.userLifes = 0;
         UserInfo.pGold = 250;
         Play.Run(0.9f);
         Assert.False(game._Winner.activeSelf);
         Play.Run(0.3f);
         Assert.True(game._Winner.activeSelf);
+        Assert.False(game._Failure.activeSelf);
         Assert.Equal(GameManager.TYPE_GAME.WINNER, GameManager._type);
         Assert.Equal(250, PlayerPrefs.GetFloat("gold"));
         Assert.Equal("sound4", SoundManager.getInstance().GetComponent<AudioSource>().clip.name);
