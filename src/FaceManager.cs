@@ -57,7 +57,7 @@ public class FaceManager : MonoBehaviour
             // found duplicate instance; get rid of it!
 
             Destroy(this.gameObject);
-
+            return;
         }
         CallFBInit();
     }
@@ -318,8 +318,8 @@ public class FaceManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Any non-empty raw result without an error counts as a share and adds 500 coins to the stored
-    /// gold, then updates every label tagged "Coint".
+    /// Any non-empty raw result without an error or a cancel counts as a share and adds 500 coins to
+    /// the stored gold, then updates every label tagged "Coint".
     /// </summary>
     protected void CallbackShare(IResult result)
     {
@@ -327,6 +327,10 @@ public class FaceManager : MonoBehaviour
         if (!String.IsNullOrEmpty(result.Error))
         {
             log = "Error Response:\n" + result.Error;
+        }
+        else if (result.Cancelled)
+        {
+            log = "Cancelled Response:\n" + result.RawResult;
         }
         else if (!String.IsNullOrEmpty(result.RawResult))
         {
@@ -378,12 +382,15 @@ public class FaceManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Each friend in "data" produces 30 list items, so n friends give 30 × n rows under
-    /// _listFriend.
+    /// Each friend in "data" produces one list item under _listFriend; a failed request adds none.
     /// </summary>
     void FriendCallback(IGraphResult result)
     {
         var dict = result.ResultDictionary;
+        if (dict == null || !dict.ContainsKey("data"))
+        {
+            return;
+        }
         // retrieve the friends data
         var friendsList = (List<object>)dict["data"];
 
@@ -391,16 +398,12 @@ public class FaceManager : MonoBehaviour
         foreach (var entry in friendsList)
         {
             var friend = (Dictionary<string, object>)entry;
-            for (int i = 0; i < 30; i++)
+            GameObject obj = Instantiate(_prefrabItem);
+            if (obj != null)
             {
-                GameObject obj = Instantiate(_prefrabItem);
-                if (obj != null)
-                {
-                    ItemFriend itemFriend = obj.GetComponent<ItemFriend>();
-                    itemFriend.AddUser(friend["id"].ToString(), friend["name"].ToString());
-                    obj.transform.SetParent(_listFriend.transform);
-                }
-                
+                ItemFriend itemFriend = obj.GetComponent<ItemFriend>();
+                itemFriend.AddUser(friend["id"].ToString(), friend["name"].ToString());
+                obj.transform.SetParent(_listFriend.transform);
             }
 
         }

@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): a sign-in service that is not rebuilt.
 // It logs in the one account that the host sets up in FB.account (none: the player cancels), answers
-// the two Graph queries the game makes from that account, and makes a post id for a share.
+// the two Graph queries the game makes from that account, and makes a post id for a share that the
+// player does not cancel (FB.shareCancelled).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +20,7 @@ namespace Facebook.Unity
         string Error { get; }
         IDictionary<string, object> ResultDictionary { get; }
         string RawResult { get; }
+        bool Cancelled { get; }
     }
 
     public interface ILoginResult : IResult { }
@@ -30,6 +32,7 @@ namespace Facebook.Unity
         public string Error { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; } = new Dictionary<string, object>();
         public string RawResult { get { return Error == null ? JsonSerializer.Serialize(ResultDictionary) : null; } }
+        public bool Cancelled { get { return ResultDictionary.ContainsKey("cancelled"); } }
     }
 
     public static class FB
@@ -42,6 +45,8 @@ namespace Facebook.Unity
         }
 
         public static Account account;
+        /// <summary>The player closes the share dialog without posting.</summary>
+        public static bool shareCancelled;
         private static int posts;
 
         public static bool IsLoggedIn { get; private set; }
@@ -81,7 +86,8 @@ namespace Facebook.Unity
         public static void FeedShare(string toId, Uri link, string linkName, string linkCaption, string linkDescription, Uri picture, string mediaSource, FacebookDelegate<IShareResult> callback)
         {
             Result result = new Result();
-            if (IsLoggedIn) result.ResultDictionary["id"] = account.id + "_" + ++posts;
+            if (IsLoggedIn && shareCancelled) result.ResultDictionary["cancelled"] = true;
+            else if (IsLoggedIn) result.ResultDictionary["id"] = account.id + "_" + ++posts;
             else result.Error = "not logged in";
             callback(result);
         }

@@ -70,8 +70,11 @@ public class FacebookTests
         Text second = new GameObject("Coint2") { tag = "Coint" }.AddComponent<Text>();
         myDialog dialog = new GameObject("Dialog").AddComponent<myDialog>();
         dialog.showFacebook();
-        Assert.Equal(40, UserInfo.pGold);
         FB.account = Account("9");
+        FB.shareCancelled = true;
+        dialog.showFacebook();
+        Assert.Equal(40, UserInfo.pGold);
+        FB.shareCancelled = false;
         dialog.showFacebook();
         Assert.Equal(new[] { "540", "540" }, new[] { Coins(), second.text });
         Application.LoadLevelAsync(1);
@@ -92,8 +95,6 @@ public class FacebookTests
         face.InviteGame();
         Transform list = face._listFriend.transform;
         List<string> names = Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i).GetComponent<ItemFriend>()._name.text).ToList();
-        Assert.Equal(60, names.Count);
-        Assert.Equal(30, names.Count(n => n == "Bo"));
-        Assert.Equal(30, names.Count(n => n == "Cy"));
+        Assert.Equal(new[] { "Bo", "Cy" }, names);
     }
 }

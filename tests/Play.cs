@@ -26,6 +26,7 @@ static class Play
         Random.InitState(level);
         FB.LogOut();
         FB.account = account;
+        FB.shareCancelled = false;
         UtilsGame.SUMMER = UtilsGame.XUAN_HE;
         UserInfo._Level = level;
         UserInfo.userLifes = 5;
