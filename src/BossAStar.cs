@@ -11,7 +11,7 @@ public class BossAStar : MonoBehaviour {
 	public class MySolver<TPathNode, TUserContext> : SpatialAStar<TPathNode, TUserContext> where TPathNode : IPathNode<TUserContext> {
 		public MySolver(TPathNode[,] inGrid) : base(inGrid) {}
 		protected override Double Heuristic(PathNode inStart, PathNode inEnd){
-			int type = FindManager.distance;;
+			int type = FindManager.distance;
 			int dx = Math.Abs(inStart.X - inEnd.X);
 			int dy = Math.Abs(inStart.Y - inEnd.Y);
 			if (type == 0) {
@@ -31,7 +31,7 @@ public class BossAStar : MonoBehaviour {
 				//oblique
 				return dx*dy+(dx+dy);
 			}
-			//manhanton distance
+			//manhattan distance
 			return Math.Abs(inStart.X - inEnd.X) + Math.Abs(inStart.Y - inEnd.Y); 
 		}
 		/// <summary>
@@ -52,7 +52,7 @@ public class BossAStar : MonoBehaviour {
 			this.y = y;
 		}
 	}
-	FindManager Game;
+	FindManager _FindManager;
 	//Enemy stuff
 	public MyPathNode nextNode;
 	private bool gray;
@@ -84,7 +84,7 @@ public class BossAStar : MonoBehaviour {
 	private GameObject _Player;
 	private PlayerController _PlayerControll;
 	private bool isFinshMoving;
-	private bool isFishingEnemy;
+	private bool isDead;
 	public float distanceFollowPlayer = 0.1f;
 	private bool isThinking;
 	public enum FollowTypePlayer
@@ -95,7 +95,7 @@ public class BossAStar : MonoBehaviour {
 	public FollowTypePlayer _FollowTyper = FollowTypePlayer.FollowPlayer;
 
 
-	//Fearture
+	//Feature
 	public bool isSetupBoomb = false;
 	/// <summary>
 	/// Number of bomb hits the boss takes: the first two only stun it, and the third kills it.
@@ -107,7 +107,7 @@ public class BossAStar : MonoBehaviour {
 
 	
 	void Start () {
-		Game = FindObjectOfType(typeof(FindManager)) as FindManager;
+		_FindManager = FindObjectOfType(typeof(FindManager)) as FindManager;
 		_Player = GameObject.FindGameObjectWithTag("Player");
 		_PlayerControll = _Player.GetComponent<PlayerController>();
 		_Animator = GetComponent<Animator>();
@@ -120,7 +120,7 @@ public class BossAStar : MonoBehaviour {
 		endGridPosition = new gridPosition((int)endPoint.x, (int)endPoint.y);
 		
 		updatePath();
-		isFishingEnemy = false;
+		isDead = false;
 		if (isSetupBoomb) {
 			// number = TimeIBomb/30 * level. The interval is drawn from [TimeIBomb-number,
 			// TimeIBomb]; with TimeIBomb 10 at level 6, that is 8..10 seconds.
@@ -132,7 +132,7 @@ public class BossAStar : MonoBehaviour {
 	}
 	void Update () {
 		if(GameManager._type == GameManager.TYPE_GAME.PLAYING){
-			if(!isFishingEnemy){
+			if(!isDead){
 				// While thinking, no new move is started. A move already running holds still
 				// instead, because t is not advanced.
 				if(!isMoving && !isThinking){
@@ -153,7 +153,7 @@ public class BossAStar : MonoBehaviour {
 		
 		if (_Player != null) {
 			// Speed 0 freezes t inside move without stopping the coroutine.
-			if((GameManager._type != GameManager.TYPE_GAME.PLAYING)|| _PlayerControll.isHardening || isFishingEnemy){
+			if((GameManager._type != GameManager.TYPE_GAME.PLAYING)|| _PlayerControll.isHardening || isDead){
 				ChangeSpeed(0);
 			}
 			else{
@@ -167,7 +167,7 @@ public class BossAStar : MonoBehaviour {
 		
 	}
 	public void LateUpdate(){
-		if (!isFishingEnemy) {
+		if (!isDead) {
 			
 			// Retargets only when the step is zero-length and the boss is not stunned; otherwise
 			// each step re-plans toward the existing target.
@@ -194,7 +194,7 @@ public class BossAStar : MonoBehaviour {
 	private Vector2 BombPosition;
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (!isFishingEnemy) {
+		if (!isDead) {
 			
 			if(other.tag == "bomb_collider"){
 				// Hits landing while isThinking is true are ignored, so each stun acts as a window
@@ -209,8 +209,8 @@ public class BossAStar : MonoBehaviour {
 					else{
 						
 						// Unlike EnemyAStar, a boss kill adds no gold here.
-						isFishingEnemy = true;
-						_Animator.SetBool("Dead",isFishingEnemy);
+						isDead = true;
+						_Animator.SetBool("Dead",isDead);
 						_Animator.SetFloat("Horizontal",0);
 						_Animator.SetFloat("Vertical",0);
 						moveSpeed = 0;
@@ -249,7 +249,7 @@ public class BossAStar : MonoBehaviour {
 		}
 	}
 	public void findUpdatedPath(int currentX, int currentY) {
-		var solver = new MySolver<MyPathNode, object>(Game.grid);
+		var solver = new MySolver<MyPathNode, object>(_FindManager.grid);
 		
 		var path = solver.Search(new Vector2(currentX, currentY), new Vector2(endGridPosition.x, endGridPosition.y), null);
 		int counter = 0;
@@ -267,15 +267,15 @@ public class BossAStar : MonoBehaviour {
 		}
 	}
 	public Vector2 getGridPosition(int x, int y) {
-		float newX = Game.gridBox.transform.position.x + Game.gridSize * x;
-		float newY = Game.gridBox.transform.position.y + Game.gridSize * (y+1)-0.36f;
+		float newX = _FindManager.gridBox.transform.position.x + _FindManager.gridSize * x;
+		float newY = _FindManager.gridBox.transform.position.y + _FindManager.gridSize * (y+1)-0.36f;
 		return new Vector2(newX,newY);
 	}
 	public Vector2 convertToGrid(Vector3 position){
 		
 		// Start truncates these with (int); with gridSize 0.72, y 2.52 gives 2.16/0.72 = 3.
-		float xInGrid = Mathf.Abs( ((position.x - 0.36f)/Game.gridSize));
-		float yInGrid = Mathf.Abs( ((position.y - 0.36f)/Game.gridSize));
+		float xInGrid = Mathf.Abs( ((position.x - 0.36f)/_FindManager.gridSize));
+		float yInGrid = Mathf.Abs( ((position.y - 0.36f)/_FindManager.gridSize));
 		return new Vector2(xInGrid,yInGrid);
 	}
 	//----------------------------BOM-------------------------------
@@ -300,12 +300,12 @@ public class BossAStar : MonoBehaviour {
 		t = 0;
 		
 		if(gridOrientation == Orientation.Horizontal) {               
-			endPosition = new Vector2(startPosition.x + System.Math.Sign(input.x) * Game.gridSize, startPosition.y);             
+			endPosition = new Vector2(startPosition.x + System.Math.Sign(input.x) * _FindManager.gridSize, startPosition.y);             
 			// The grid position advances when the step begins, so paths found mid-step start from
 			// the destination cell.
 			currentGridPosition.x += System.Math.Sign(input.x);
 		} else {       
-			endPosition = new Vector2(startPosition.x + System.Math.Sign(input.x) * Game.gridSize, startPosition.y + System.Math.Sign(input.y) * Game.gridSize);
+			endPosition = new Vector2(startPosition.x + System.Math.Sign(input.x) * _FindManager.gridSize, startPosition.y + System.Math.Sign(input.y) * _FindManager.gridSize);
 			currentGridPosition.x += System.Math.Sign(input.x);
 			currentGridPosition.y += System.Math.Sign(input.y);
 		}
@@ -319,7 +319,7 @@ public class BossAStar : MonoBehaviour {
 			// While stunned, t does not advance, so the boss holds its mid-step position until
 			// ThinkDead.
 			if(!isThinking){
-				t += Time.deltaTime * (moveSpeed / Game.gridSize) * factor;
+				t += Time.deltaTime * (moveSpeed / _FindManager.gridSize) * factor;
 				transform.position = Vector2.Lerp(startPosition, endPosition, t);
 				if (!isFinshMoving && Mathf.Abs(startPosition.x - endPosition.x) <= distanceFollowPlayer && Mathf.Abs(startPosition.y - endPosition.y) <= distanceFollowPlayer)
 				{
@@ -359,8 +359,8 @@ public class BossAStar : MonoBehaviour {
 	void FindFollowPoint(){
 			List<Vector2> mapCanFollow = getIndexArray();
 			int index = UnityEngine.Random.Range(0,mapCanFollow.Count);
-			Vector2 EndPoupint = mapCanFollow[index ];
-			endGridPosition = new gridPosition((int)EndPoupint.x, (int)EndPoupint.y);
+			Vector2 endPoint = mapCanFollow[index ];
+			endGridPosition = new gridPosition((int)endPoint.x, (int)endPoint.y);
 			updatePath();
 		
 	}

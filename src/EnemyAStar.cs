@@ -11,7 +11,7 @@ public class EnemyAStar : MonoBehaviour {
 	public class MySolver<TPathNode, TUserContext> : SpatialAStar<TPathNode, TUserContext> where TPathNode : IPathNode<TUserContext> {
 		public MySolver(TPathNode[,] inGrid) : base(inGrid) {}
 		protected override Double Heuristic(PathNode inStart, PathNode inEnd){
-			int type = FindManager.distance;;
+			int type = FindManager.distance;
 			int dx = Math.Abs(inStart.X - inEnd.X);
 			int dy = Math.Abs(inStart.Y - inEnd.Y);
 			if (type == 0) {
@@ -31,7 +31,7 @@ public class EnemyAStar : MonoBehaviour {
 				//oblique
 				return dx*dy+(dx+dy);
 			}
-			//manhanton distance
+			//manhattan distance
 			return Math.Abs(inStart.X - inEnd.X) + Math.Abs(inStart.Y - inEnd.Y); 
 		}
 		/// <summary>
@@ -52,7 +52,7 @@ public class EnemyAStar : MonoBehaviour {
 			this.y = y;
 		}
 	}
-	FindManager Game;
+	FindManager _FindManager;
 	//Enemy stuff
 	public MyPathNode nextNode;
 	public float moveSpeed = 1f;
@@ -81,7 +81,7 @@ public class EnemyAStar : MonoBehaviour {
 	Animator _Animator;
 	private GameObject _Player;
 	private bool isFinshMoving;
-	private bool isFishingEnemy;
+	private bool isDead;
 	public float distanceFollowPlayer = 0.1f;
 	public enum FollowTypePlayer
 	{
@@ -91,7 +91,7 @@ public class EnemyAStar : MonoBehaviour {
 	public FollowTypePlayer _FollowTyper = FollowTypePlayer.FollowPlayer;
 
 
-	//Fearture
+	//Feature
 	public bool isSetupBoomb = false;
 	/// <summary>
 	/// This is only a default. Start replaces it when isSetupBoomb is set.
@@ -103,7 +103,7 @@ public class EnemyAStar : MonoBehaviour {
 
 	
 	void Start () {
-		Game = FindObjectOfType(typeof(FindManager)) as FindManager;
+		_FindManager = FindObjectOfType(typeof(FindManager)) as FindManager;
 		_Player = GameObject.FindGameObjectWithTag("Player");
 		_PlayerControll = _Player.GetComponent<PlayerController>();
 		_Animator = GetComponent<Animator>();
@@ -115,7 +115,7 @@ public class EnemyAStar : MonoBehaviour {
 		endGridPosition = new gridPosition((int)endPoint.x, (int)endPoint.y);
 
 		updatePath();
-		isFishingEnemy = false;
+		isDead = false;
 		if (isSetupBoomb) {
 			// The interval is drawn from [8-number, 12-number]. With TimeIBomb 10 at level 20,
 			// number is 2 and the range is 6..10 seconds.
@@ -127,7 +127,7 @@ public class EnemyAStar : MonoBehaviour {
 	}
 	void Update () {
 		if(GameManager._type == GameManager.TYPE_GAME.PLAYING){
-			if(!isFishingEnemy){
+			if(!isDead){
 				// isMoving starts true, and initializePosition clears it. Each move then starts
 				// the next one through getNextMovement, so this normally fires only for the first
 				// step.
@@ -152,7 +152,7 @@ public class EnemyAStar : MonoBehaviour {
 		
 		if (_Player != null) {
 			// Speed 0 freezes t inside move, so the coroutine stays alive without advancing.
-			if(((GameManager._type != GameManager.TYPE_GAME.PLAYING)|| _PlayerControll.isHardening || isFishingEnemy)){
+			if(((GameManager._type != GameManager.TYPE_GAME.PLAYING)|| _PlayerControll.isHardening || isDead)){
 				ChangeSpeed(0);
 			}
 			else{
@@ -166,7 +166,7 @@ public class EnemyAStar : MonoBehaviour {
 	
 	}
 	public void LateUpdate(){
-			if (!isFishingEnemy) {
+			if (!isDead) {
 
 				// isFinshMoving is set only when a step's start and end lie within
 				// distanceFollowPlayer on both axes, which in practice means a zero-length step.
@@ -195,7 +195,7 @@ public class EnemyAStar : MonoBehaviour {
 	private Vector2 BombPosition;
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (!isFishingEnemy) {
+		if (!isDead) {
 			     
 			if(other.tag == "bomb_collider"){
 				if(_Animator != null){
@@ -204,7 +204,7 @@ public class EnemyAStar : MonoBehaviour {
 					UserInfo.pGold += 100 + 200*(UserInfo._Level / 30f);
 					GameManager.getInstance().setGold();
 					// Setting this first blocks further triggers, movement and bomb planting.
-					isFishingEnemy = true;
+					isDead = true;
 					_Animator.SetBool("Dead",true);
 					_Animator.SetFloat("Horizontal",0);
 					_Animator.SetFloat("Vertical",0);
@@ -221,7 +221,7 @@ public class EnemyAStar : MonoBehaviour {
 		}
 	}
 	public void findUpdatedPath(int currentX, int currentY) {
-		var solver = new MySolver<MyPathNode, object>(Game.grid);
+		var solver = new MySolver<MyPathNode, object>(_FindManager.grid);
 
 		var path = solver.Search(new Vector2(currentX, currentY), new Vector2(endGridPosition.x, endGridPosition.y), null);
 		int counter = 0;
@@ -239,15 +239,15 @@ public class EnemyAStar : MonoBehaviour {
 		}
 	}
 	public Vector2 getGridPosition(int x, int y) {
-		float newX = Game.gridBox.transform.position.x + Game.gridSize * x;
-		float newY = Game.gridBox.transform.position.y + Game.gridSize * (y+1)-0.36f;
+		float newX = _FindManager.gridBox.transform.position.x + _FindManager.gridSize * x;
+		float newY = _FindManager.gridBox.transform.position.y + _FindManager.gridSize * (y+1)-0.36f;
 		return new Vector2(newX,newY);
 	}
 	public Vector2 convertToGrid(Vector3 position){
 
 		// Start truncates these with (int); with gridSize 0.72, x 1.8 gives (1.44)/0.72 = 2.
-		float xInGrid = Mathf.Abs( ((position.x - 0.36f)/Game.gridSize));
-		float yInGrid = Mathf.Abs( ((position.y - 0.36f)/Game.gridSize));
+		float xInGrid = Mathf.Abs( ((position.x - 0.36f)/_FindManager.gridSize));
+		float yInGrid = Mathf.Abs( ((position.y - 0.36f)/_FindManager.gridSize));
 		return new Vector2(xInGrid,yInGrid);
 	}
 	//----------------------------BOM-------------------------------
@@ -274,10 +274,10 @@ public class EnemyAStar : MonoBehaviour {
 		if(gridOrientation == Orientation.Horizontal) {               
 			// The grid position advances when the step begins, so any path found during the step
 			// starts from the destination cell.
-			endPosition = new Vector2(startPosition.x + System.Math.Sign(input.x) * Game.gridSize, startPosition.y);             
+			endPosition = new Vector2(startPosition.x + System.Math.Sign(input.x) * _FindManager.gridSize, startPosition.y);             
 			currentGridPosition.x += System.Math.Sign(input.x);
 		} else {       
-			endPosition = new Vector2(startPosition.x + System.Math.Sign(input.x) * Game.gridSize, startPosition.y + System.Math.Sign(input.y) * Game.gridSize);
+			endPosition = new Vector2(startPosition.x + System.Math.Sign(input.x) * _FindManager.gridSize, startPosition.y + System.Math.Sign(input.y) * _FindManager.gridSize);
 			currentGridPosition.x += System.Math.Sign(input.x);
 			currentGridPosition.y += System.Math.Sign(input.y);
 		}
@@ -290,7 +290,7 @@ public class EnemyAStar : MonoBehaviour {
 		while (t < 1f) {
 				// One cell takes gridSize/moveSpeed seconds; gridSize 0.72 at speed 1 gives 0.72
 				// s.
-				t += Time.deltaTime * (moveSpeed / Game.gridSize) * factor;
+				t += Time.deltaTime * (moveSpeed / _FindManager.gridSize) * factor;
 				transform.position = Vector2.Lerp(startPosition, endPosition, t);
                if (!isFinshMoving && Mathf.Abs(startPosition.x - endPosition.x) <= distanceFollowPlayer && Mathf.Abs(startPosition.y - endPosition.y) <= distanceFollowPlayer)
                 {
@@ -331,8 +331,8 @@ public class EnemyAStar : MonoBehaviour {
 		// Picks a random cell from getIndexArray as the new target and re-plans toward it.
 		List<Vector2> mapCanFollow = getIndexArray();
 			int index = UnityEngine.Random.Range(0,mapCanFollow.Count);
-			Vector2 EndPoupint = mapCanFollow[index ];
-			endGridPosition = new gridPosition((int)EndPoupint.x, (int)EndPoupint.y);
+			Vector2 endPoint = mapCanFollow[index ];
+			endGridPosition = new gridPosition((int)endPoint.x, (int)endPoint.y);
 			updatePath();
 		
 	}
