@@ -38,7 +38,7 @@ public class FindManager : MonoBehaviour {
 		for (int i = 0; i < grid.GetLength(0); i++) {
 			for (int k = 0; k < grid.GetLength(1); k++) {
 				if (grid[i,k].IsWall) {
-					GameObject gridIndicator = (GameObject)Instantiate(boxUK);
+					GameObject gridIndicator = Instantiate(boxUK);
 					// Cell (i,k) sits at gridBox plus gridSize per index; with gridSize 0.72, cell
 					// (2,3) is offset by (1.44, 2.16).
 					gridIndicator.transform.position = new Vector2(gridBox.transform.position.x + gridSize*i, gridBox.transform.position.y + gridSize*k);
@@ -47,7 +47,7 @@ public class FindManager : MonoBehaviour {
 					gridIndicator.gameObject.transform.parent = gridBox.transform.parent;
 				    gridIndicator.SetActive(true);
 				} else {
-					GameObject gridIndicator = (GameObject)Instantiate(gridBox);
+					GameObject gridIndicator = Instantiate(gridBox);
 					gridIndicator.transform.position = new Vector2(gridBox.transform.position.x + gridSize*i, gridBox.transform.position.y + gridSize*k);
 					gridIndicator.name = i+","+k;
 					gridIndicator.gameObject.transform.parent = gridBox.transform.parent;

@@ -71,8 +71,8 @@ public class GameManager : MonoBehaviour {
 				playSound(0);
 				if(!_Exitgame.activeInHierarchy){
 					_type = TYPE_GAME.PAUSE;
-					myDialog dzig = _Exitgame.GetComponent<myDialog>();
-					dzig._messenger.text = "Do you want exit game play?";
+					myDialog dialog = _Exitgame.GetComponent<myDialog>();
+					dialog._messenger.text = "Do you want exit game play?";
 					_Exitgame.SetActive(true);
 				}
 			}

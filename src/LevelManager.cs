@@ -15,14 +15,14 @@ public class LevelManager : MonoBehaviour {
 	
 	public Sprite[] bg_Sprite;
 	
-	private int xSize = 16;
-	private int ySize = 10;
+	private int xSize = UtilsGame.Width;
+	private int ySize = UtilsGame.Height;
 	
 	/// <summary>
 	/// Static and shared, so enemies and items read the same grid the level was built from; ReadMap
 	/// overwrites it for each level.
 	/// </summary>
-	public static int [,] MapValue = new int[16,10];
+	public static int [,] MapValue = new int[UtilsGame.Width,UtilsGame.Height];
 	
 	public List<ItemLevel> _LevelItem = new List<ItemLevel>();
 
@@ -65,9 +65,9 @@ public class LevelManager : MonoBehaviour {
 		string[] mapString = mapText.Split('*');
 		
 		for(int j=0; j < ySize; j++){
-			string[] split2 = mapString[j].Split(',');
+			string[] cells = mapString[j].Split(',');
 			for(int i=0; i < xSize; i++){
-				MapValue[i,j] = int.Parse(split2[i].Trim());
+				MapValue[i,j] = int.Parse(cells[i].Trim());
 			}
 		}
 	}
@@ -96,13 +96,13 @@ public class LevelManager : MonoBehaviour {
 				// measured down from 7.2.
 				var reversedIndex = MapValue.GetLength(1) - 1 - j;
 				
-				GameObject bg_tile = Instantiate(_item._Bg_Tile) as GameObject;
+				GameObject bg_tile = Instantiate(_item._Bg_Tile);
 				bg_tile.transform.position = new Vector2(_GridBox.transform.position.x + (tileSize * i), (7.2f - (_GridBox.transform.position.y + (tileSize * reversedIndex))));
 				bg_tile.transform.parent = mapLevel.transform;
 				
 				// Background is placed under every cell; a stone or item may then go on top of it.
 				if (MapValue[i,j] == 1) {
-					GameObject stone = Instantiate(_item._Stone) as GameObject;
+					GameObject stone = Instantiate(_item._Stone);
 					stone.transform.position = new Vector2(_GridBox.transform.position.x + (tileSize * i), (7.2f - (_GridBox.transform.position.y + (tileSize * reversedIndex))));
 					stone.transform.parent = mapLevel.transform;
 				}else if(MapValue[i,j] == 3){
@@ -112,7 +112,7 @@ public class LevelManager : MonoBehaviour {
 				}
 
 				if (MapValue[i,j] == 2) {
-					GameObject tile = Instantiate(_item._Tile) as GameObject;
+					GameObject tile = Instantiate(_item._Tile);
 					tile.transform.position = new Vector2(_GridBox.transform.position.x + (tileSize * i), (7.2f - (_GridBox.transform.position.y + (tileSize * reversedIndex))));
 					tile.transform.parent = mapLevel.transform;
 				}
@@ -136,9 +136,9 @@ public class LevelManager : MonoBehaviour {
 			
 			// From level 10, enemies with index up to TmpFollow chase the player, and the rest
 			// walk to points.
-			int TmpFollow = UnityEngine.Random.Range(0,(int)TmpListEnemy.Count/2);
+			int TmpFollow = UnityEngine.Random.Range(0,TmpListEnemy.Count/2);
 			if(TmpFollow < TmpListEnemy.Count){
-				int followLevel = UnityEngine.Random.Range(0,(int)TmpListEnemy.Count/2);
+				int followLevel = UnityEngine.Random.Range(0,TmpListEnemy.Count/2);
 				// Follow distance is capped at 5, so speed rises by no more than 1.
 				if(followLevel > 5)
 					followLevel = 5;
@@ -244,12 +244,12 @@ public class LevelManager : MonoBehaviour {
 	}
 
 	void AddEnemy(int index, int x,int y,float atLevel,bool isBomb,bool isFollowPlayer){
-		// 9 - y is applied to a y already read top-down from the file, so enemy rows are mirrored
-		// top to bottom compared with the tiles.
-		Vector2 posEnemy = new Vector2(_GridBox.transform.position.x + (tileSize * x),7.2f - (_GridBox.transform.position.y + (tileSize * (9 - (int)y))));
-		GameObject eneny = Instantiate(_EnemyPrefrab[index],posEnemy,Quaternion.identity) as GameObject;
-		if(eneny!=null){
-			EnemyAStar ene = eneny.GetComponent<EnemyAStar>();
+		// 9 - y flips the file's top-down row, so the enemy stands on its cell as CreateLevelMap
+		// places it.
+		Vector2 posEnemy = new Vector2(_GridBox.transform.position.x + (tileSize * x),7.2f - (_GridBox.transform.position.y + (tileSize * (9 - y))));
+		GameObject enemy = Instantiate(_EnemyPrefrab[index],posEnemy,Quaternion.identity);
+		if(enemy!=null){
+			EnemyAStar ene = enemy.GetComponent<EnemyAStar>();
 			if(ene!= null){
 				if(isFollowPlayer){
 					ene._FollowTyper = EnemyAStar.FollowTypePlayer.FollowPlayer;
@@ -264,16 +264,16 @@ public class LevelManager : MonoBehaviour {
 
 				ene.isSetupBoomb = isBomb;
 			}
-			eneny.transform.parent = this.gameObject.transform;
+			enemy.transform.parent = this.gameObject.transform;
 		}
 	}
 
 	void AddBoss(int index,int x,int y){
-		Vector2 posEnemy = new Vector2(_GridBox.transform.position.x + (tileSize * x),7.2f - (_GridBox.transform.position.y + (tileSize * (9 - (int)y))));
-		GameObject enenyBoss = Instantiate(_BossPrefrab[index],posEnemy,Quaternion.identity) as GameObject;
-		enenyBoss.transform.parent = this.gameObject.transform;
+		Vector2 posEnemy = new Vector2(_GridBox.transform.position.x + (tileSize * x),7.2f - (_GridBox.transform.position.y + (tileSize * (9 - y))));
+		GameObject enemyBoss = Instantiate(_BossPrefrab[index],posEnemy,Quaternion.identity);
+		enemyBoss.transform.parent = this.gameObject.transform;
 
-		BossAStar boss = enenyBoss.GetComponent<BossAStar>();
+		BossAStar boss = enemyBoss.GetComponent<BossAStar>();
 		if(boss != null){
 			// Integer division: bosses only speed up from level 20, by +1.
 			boss.moveSpeed += UserInfo._Level/20;
@@ -290,7 +290,7 @@ public class LevelManager : MonoBehaviour {
 			for (int j=1; j<MapValue.GetLength(1)-1; j++) {
 				
 				if (MapValue [i, j] == 0) {
-					Vector2 TmpVector2 = new Vector2((float)i, (float)j);
+					Vector2 TmpVector2 = new Vector2(i, j);
 					TmpListVector2.Add (TmpVector2);
 				}
 				
@@ -311,7 +311,7 @@ public class LevelManager : MonoBehaviour {
 			for(int j=1;j < MapValue.GetLength(1)-1;j++){
 				
 				if(MapValue[i,j] == value){
-					Vector2 TmpVector2 = new Vector2((float)i,(float)j);
+					Vector2 TmpVector2 = new Vector2(i, j);
 					TmpListVector2.Add(TmpVector2);
 				}
 				

@@ -10,13 +10,12 @@ public class MapGeneration : MonoBehaviour {
 	/// </summary>
 	void Awake(){
 		_mapPrefab = Resources.LoadAll<GameObject>("Map");	
-		GameObject mapLevel = GenerateMapPrefab();
-		_mapLevel = mapLevel;
+		_mapLevel = GenerateMapPrefab();
 		
-		if (mapLevel == null)
+		if (_mapLevel == null)
 			return;
 		
-		mapLevel.transform.parent = this.transform.parent;
+		_mapLevel.transform.parent = this.transform.parent;
 	}	
 	
 	/// <summary>
@@ -29,8 +28,7 @@ public class MapGeneration : MonoBehaviour {
 	}
 	
 	public GameObject GenerateMapPrefab(){
-		GameObject map = (GameObject)Instantiate(_mapPrefab[UserInfo._Level-1],new Vector3(0,7.2f,0),Quaternion.identity);
-		return map;
+		return Instantiate(_mapPrefab[UserInfo._Level-1],new Vector3(0,7.2f,0),Quaternion.identity);
 	}
 	
 	public void DeleteMap(){

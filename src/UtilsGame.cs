@@ -10,6 +10,6 @@ public class UtilsGame
     public const int THU = 2;
     public const int DONG = 3;
     public const float SizeBox = 0.72f;
-    public const int With = 16;
+    public const int Width = 16;
     public const int Height = 10;
 }
