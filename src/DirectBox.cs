@@ -30,19 +30,19 @@ public class DirectBox : MonoBehaviour
         _length = 1;
         isFinshBox = false;
 
-        // Up to level 4 the effect follows UtilsGame.SUMMER (1, 2 or 3); other SUMMER values keep
-        // the fire effect. Above level 4 lightning is always used.
+        // Up to a reach of 4 the effect follows UtilsGame.SEASON (XUAN_HE, THU or DONG); other
+        // SEASON values keep the fire effect. Above a reach of 4 lightning is always used.
         if (UserInfo.update_Bomb <= 4)
         {
-            if (UtilsGame.SUMMER == 1)
+            if (UtilsGame.SEASON == UtilsGame.XUAN_HE)
             {
                 _Name = "BombEffect_Fire";
             }
-            else if (UtilsGame.SUMMER == 2)
+            else if (UtilsGame.SEASON == UtilsGame.THU)
             {
                 _Name = "BombEffect_lighning";
             }
-            else if (UtilsGame.SUMMER == 3)
+            else if (UtilsGame.SEASON == UtilsGame.DONG)
             {
                 _Name = "BombEffect_water";
             }

@@ -28,20 +28,20 @@ public class DirectBoxBoss : MonoBehaviour
     {
         // Player level 5 or below, and levels 6 to 14, both give length 3; levels 15 to 24 give 4;
         // level 25 and up give 5.
-        int level = 3;
+        int bombLength = 3;
         if (UserInfo._Level > 5 && UserInfo._Level < 15)
         {
-            level = 3;
+            bombLength = 3;
         }
         else if ((UserInfo._Level >= 15) && (UserInfo._Level < 25))
         {
-            level = 4;
+            bombLength = 4;
         }
         else if (UserInfo._Level >= 25)
         {
-            level = 5;
+            bombLength = 5;
         }
-        BombLength = level;
+        BombLength = bombLength;
         _length = 1;
     }
 

@@ -68,9 +68,9 @@ public class DirectBoxEnemy : MonoBehaviour {
 		
 		switch (type) {
 		case BoxTypeEnemy.Center: {
-			GameObject bomb = SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_Name,true);
-				bomb.transform.parent = this.transform.parent;
-				bomb.transform.localPosition = this.transform.localPosition;
+			GameObject boxEffectBomb = SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_Name,true);
+				boxEffectBomb.transform.parent = this.transform.parent;
+				boxEffectBomb.transform.localPosition = this.transform.localPosition;
 				break;
 			}
 		case BoxTypeEnemy.Left: {
@@ -79,41 +79,40 @@ public class DirectBoxEnemy : MonoBehaviour {
 				// _length 2, -0.72*3/2 = -1.08.
 				transform.localPosition = new Vector2(-xSize*(_length+1)/2, transform.localPosition.y);
 				
-				GameObject bomb1 =  SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_Name,true);
-				bomb1.transform.parent = this.transform.parent;
+				GameObject boxEffectBomb =  SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_Name,true);
+				boxEffectBomb.transform.parent = this.transform.parent;
 				// The effect sprite is placed at the arm's tip, one tile per step out from the
 				// centre.
-				bomb1.transform.localPosition = new Vector2 (-xSize*_length,transform.localPosition.y);
+				boxEffectBomb.transform.localPosition = new Vector2 (-xSize*_length,transform.localPosition.y);
 				break;
 			}
 		case BoxTypeEnemy.Right: {
 				transform.localScale = new Vector2 (_length, transform.localScale.y);
 				transform.localPosition = new Vector2(xSize*(_length+1)/2, transform.localPosition.y);
 				
-				GameObject bomb2 =  SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_Name,true);
-				bomb2.transform.parent = this.transform.parent;
-				bomb2.transform.localPosition = new Vector2 (xSize*_length,transform.localPosition.y);
+				GameObject boxEffectBomb =  SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_Name,true);
+				boxEffectBomb.transform.parent = this.transform.parent;
+				boxEffectBomb.transform.localPosition = new Vector2 (xSize*_length,transform.localPosition.y);
 				
 				break;
 			}
 		case BoxTypeEnemy.Up: {
 				transform.localScale = new Vector2 (transform.localScale.x, _length);
-				// Vertical arms reuse xSize; this only holds while xSize equals ySize.
-				transform.localPosition = new Vector2(transform.localPosition.x, xSize*(_length+1)/2);
+				transform.localPosition = new Vector2(transform.localPosition.x, ySize*(_length+1)/2);
 				
-				GameObject bomb3 =  SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_Name,true);
-				bomb3.transform.parent = this.transform.parent;
-				bomb3.transform.localPosition = new Vector2 (transform.localPosition.x, xSize*_length);
+				GameObject boxEffectBomb =  SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_Name,true);
+				boxEffectBomb.transform.parent = this.transform.parent;
+				boxEffectBomb.transform.localPosition = new Vector2 (transform.localPosition.x, ySize*_length);
 				
 				break;
 			}
 		case BoxTypeEnemy.Down: {
 				transform.localScale = new Vector2 (transform.localScale.x, _length);
-				transform.localPosition = new Vector2(transform.localPosition.x, -xSize*(_length+1)/2);
+				transform.localPosition = new Vector2(transform.localPosition.x, -ySize*(_length+1)/2);
 				
-				GameObject bomb4 = SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_Name,true);
-				bomb4.transform.parent = this.transform.parent;
-				bomb4.transform.localPosition = new Vector2 (transform.localPosition.x,-xSize*_length);
+				GameObject boxEffectBomb = SingletonBehaviour<ObjectPool>.Instance.GetObjectForType(_Name,true);
+				boxEffectBomb.transform.parent = this.transform.parent;
+				boxEffectBomb.transform.localPosition = new Vector2 (transform.localPosition.x,-ySize*_length);
 				break;
 			}
 		}

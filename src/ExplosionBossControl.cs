@@ -11,17 +11,17 @@ public class ExplosionBossControl : MonoBehaviour
 
     void OnEnable()
     {
-        AudioSource auGame = GetComponent<AudioSource>();
-        if (auGame != null && SoundManager.getInstance() != null)
+        AudioSource audioSource = GetComponent<AudioSource>();
+        if (audioSource != null && SoundManager.getInstance() != null)
         {
             // An isSound value of 1 mutes the effect; any other value plays it at full volume.
             if (SoundManager.getInstance().isSound() == 1)
             {
-                auGame.volume = 0;
+                audioSource.volume = 0;
             }
             else
             {
-                auGame.volume = 1;
+                audioSource.volume = 1;
             }
         }
         Invoke("RealeaseMe", NameSave.EffectTimer);

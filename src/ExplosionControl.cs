@@ -8,12 +8,12 @@ public class ExplosionControl : MonoBehaviour {
 	/// Sound flag 1 mutes the blast audio; any other value plays it at full volume.
 	/// </summary>
 	void OnEnable(){
-		AudioSource audio1 = GetComponent<AudioSource>();
-		if(audio1 != null && SoundManager.getInstance() != null){
+		AudioSource audioSource = GetComponent<AudioSource>();
+		if(audioSource != null && SoundManager.getInstance() != null){
 			if(SoundManager.getInstance().isSound() == 1){
-				audio1.volume = 0f;
+				audioSource.volume = 0f;
 			}else{
-				audio1.volume = 1f;
+				audioSource.volume = 1f;
 			}
 		}
 		// Goes back to the pool after the shared effect time so the object can be reused.

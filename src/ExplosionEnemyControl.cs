@@ -6,12 +6,12 @@ public class ExplosionEnemyControl : MonoBehaviour {
 	/// Sound flag 1 mutes the effect here; any other value plays at full volume.
 	/// </summary>
 	void OnEnable(){
-		AudioSource audio1 = GetComponent<AudioSource>();
-		if(audio1 != null && SoundManager.getInstance() != null){
+		AudioSource audioSource = GetComponent<AudioSource>();
+		if(audioSource != null && SoundManager.getInstance() != null){
 			if(SoundManager.getInstance().isSound() == 1){
-				audio1.volume = 0f;
+				audioSource.volume = 0f;
 			}else{
-				audio1.volume = 1f;
+				audioSource.volume = 1f;
 			}
 		}
 		// Returns itself to the pool after the shared effect time rather than being destroyed.

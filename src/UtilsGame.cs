@@ -3,9 +3,9 @@ using UnityEngine;
 public class UtilsGame
 {
     /// <summary>
-    /// SUMMER is a static field, not const, so it can change at runtime. It starts at XUAN_HE (1).
+    /// SEASON is a static field, not const, so it can change at runtime. It starts at XUAN_HE (1).
     /// </summary>
-    public static int SUMMER = XUAN_HE;
+    public static int SEASON = XUAN_HE;
     public const int XUAN_HE = 1;
     public const int THU = 2;
     public const int DONG = 3;

@@ -70,7 +70,7 @@ public class BombTests
     public void BlastEffectFollowsTheSeasonUpToReachFourThenIsLightning()
     {
         GameWithReach(4).PlantBomb();
-        UtilsGame.SUMMER = UtilsGame.DONG;
+        UtilsGame.SEASON = UtilsGame.DONG;
         Explode();
         Assert.NotEmpty(Play.Named("BombEffect_water"));
         GameWithReach(5).PlantBomb();

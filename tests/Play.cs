@@ -27,7 +27,7 @@ static class Play
         FB.LogOut();
         FB.account = account;
         FB.shareCancelled = false;
-        UtilsGame.SUMMER = UtilsGame.XUAN_HE;
+        UtilsGame.SEASON = UtilsGame.XUAN_HE;
         UserInfo._Level = level;
         UserInfo.userLifes = 5;
         UserInfo.userBomb = 10;
